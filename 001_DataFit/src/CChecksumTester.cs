@@ -1,0 +1,35 @@
+namespace DataFit {
+
+	using NUnit.Framework;
+
+	[NUnit.Framework.TestFixture]
+	public class CChecksumTester {
+		
+		[NUnit.Framework.Test]
+		public void UnitTest1() {
+			NUnit.Framework.Assert.AreEqual(110, 110);
+		}
+		
+		[NUnit.Framework.Test]
+		public void UnitTest2() {
+			NUnit.Framework.Assert.AreEqual(11, 10);
+		}
+		
+		[NUnit.Framework.Test]
+		public void UnitTest3(int x, int y) {
+			NUnit.Framework.Assert.LessOrEqual(x + y, 10);
+		}
+		
+		[NUnit.Framework.TestCase(12, 3, 4), NUnit.Framework.TestCase(12, 2, 6), NUnit.Framework.TestCase(12, 4, 3)]
+		public void DivideTest(int n, int d, int q) {
+			// Integer division, with q the expected quotient, e.g. 12 / 3 = 4.
+			NUnit.Framework.Assert.AreEqual(q, n / d);
+		}
+		
+		[NUnit.Framework.Test]
+		public void MyTest([NUnit.Framework.Values(1, 2, 3)] int x, [NUnit.Framework.Random(-1, 1, 5)] double d) {
+			NUnit.Framework.Assert.AreEqual(x, 2);
+			NUnit.Framework.Assert.AreNotEqual(d, 0);
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace WordsMatching
+{
+    public class SemanticSimilarity
+    {
+    }
+}
