@@ -199,6 +199,14 @@ namespace DataFit {
 			Module1.bhx((void*)this.Tempr);
 		}
 		
+		public unsafe void ReadFromArary(int nGroup, double[,] data1, double[,] data2) {
+			throw new NotImplementedException();
+		}
+
+		public unsafe void Run() {
+			throw new NotImplementedException();
+		}
+
 		public unsafe void Solver_b6(LinearEquations* eq) {
 			Module1.bae(eq);
 			double sumFirst = 0;

@@ -1791,7 +1791,7 @@ namespace DBConverter
             MainForm.QuitExcelApp();
 
             string regpath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-            regpath += @"\Simpoe\USE_NEW_EXCEL_VERSION";
+            regpath = Path.Combine(regpath, "Simpoe", "USE_NEW_EXCEL_VERSION");
              
             if (dVersion >= 12)
             {
@@ -1821,7 +1821,7 @@ namespace DBConverter
             else
                 return;
 
-            string fpath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Simpoe\" + filename;
+            string fpath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Simpoe", filename);
 
             if (File.Exists(fpath))
                 File.Delete(fpath);

@@ -739,7 +739,7 @@ namespace DBConverter
             string sCompanyname = Transfername(companyname);       
             string savepath;
 
-            savepath = DBConverter.Properties.Settings.Default.ExcelfileDir + sCompanyname + "\\" + sFilename + ".xls";
+            savepath = DBConverter.Properties.Settings.Default.ExcelfileDir + sCompanyname + Path.DirectorySeparatorChar + sFilename + ".xls";
             // The template is copied only for a new product, so an existing workbook is reopened
             // and its cells overwritten.
             if (!File.Exists(savepath))
@@ -768,7 +768,7 @@ namespace DBConverter
             // Releasing the COM reference and forcing a collection lets Excel drop the workbook
             // before the next file.
             excelWorkbook.Close(true, savepath, null);
-            Marshal.ReleaseComObject(excelWorkbook);
+            if (Marshal.IsComObject(excelWorkbook)) Marshal.ReleaseComObject(excelWorkbook);
             excelWorkbook = null;
             GC.Collect();
 
@@ -1046,7 +1046,7 @@ namespace DBConverter
             // A running instance is required; with excelApp null this line throws. The COM release
             // and the collection let the Excel process end.
             excelApp.Quit();
-            Marshal.ReleaseComObject(excelApp);
+            if (Marshal.IsComObject(excelApp)) Marshal.ReleaseComObject(excelApp);
             excelApp = null;
             GC.Collect();
         }
@@ -1247,6 +1247,7 @@ namespace DBConverter
             }
 
             //specific properties 1
+            specialPropName = "";
             int z = linecount;
             // Finds the first non-empty line after the common block; its exact text selects the
             // extra block. If only empty lines remain, z reaches the array length and the test
@@ -1495,21 +1496,21 @@ namespace DBConverter
                     GetValuePos("Specific Properties", "Elmendorf Tear resistance(normal)", 11).Value2 = paraArray[78];
                     GetValuePos("Specific Properties", "Trouser Tear resistance(parallel)", 12).Value2 = paraArray[79];
                     GetValuePos("Specific Properties", "Trouser Tear resistance(normal)", 13).Value2 = paraArray[80];
-                    GetValuePos("Specific Properties", "Dart drop A", 14).Value2 = paraArray[69];
-                    GetValuePos("Specific Properties", "Dart drop B", 15).Value2 = paraArray[70];
-                    GetValuePos("Specific Properties", "Dynamic coefficient of friction", 16).Value2 = paraArray[71];
-                    GetValuePos("Specific Properties", "Gloss, 20°-\\*", 17).Value2 = paraArray[72];//\* is char escape
-                    GetValuePos("Specific Properties", "Gloss, 45°-\\*", 18).Value2 = paraArray[73];
-                    GetValuePos("Specific Properties", "Gloss, 60°-\\*", 19).Value2 = paraArray[74];
-                    GetValuePos("Specific Properties", "Haze", 20).Value2 = paraArray[75];
-                    GetValuePos("Specific Properties", "WVTR at 23oC/85%r.h.", 21).Value2 = paraArray[76];
-                    GetValuePos("Specific Properties", "Oxygen transmission rate at 23oC/0%r.h.", 22).Value2 = paraArray[77];
-                    GetValuePos("Specific Properties", "Oxygen transmission rate at 23oC/85%r.h.", 23).Value2 = paraArray[78];
-                    GetValuePos("Specific Properties", "Carbon Dioxide transm. rate at 23oC/0%r.h.", 24).Value2 = paraArray[79];
-                    GetValuePos("Specific Properties", "Carbon Dioxide transm. rate at 23oC/85%r.h.", 25).Value2 = paraArray[80];
-                    GetValuePos("Specific Properties", "Minimum achievable thickness", 26).Value2 = paraArray[81];
-                    GetValuePos("Specific Properties", "Type of extrusion", 27).Value2 = paraArray[82];
-                    GetValuePos("Specific Properties", "Thickness of specimen", 28).Value2 = paraArray[83];
+                    GetValuePos("Specific Properties", "Dart drop A", 14).Value2 = paraArray[81];
+                    GetValuePos("Specific Properties", "Dart drop B", 15).Value2 = paraArray[82];
+                    GetValuePos("Specific Properties", "Dynamic coefficient of friction", 16).Value2 = paraArray[83];
+                    GetValuePos("Specific Properties", "Gloss, 20°-\\*", 17).Value2 = paraArray[84];//\* is char escape
+                    GetValuePos("Specific Properties", "Gloss, 45°-\\*", 18).Value2 = paraArray[85];
+                    GetValuePos("Specific Properties", "Gloss, 60°-\\*", 19).Value2 = paraArray[86];
+                    GetValuePos("Specific Properties", "Haze", 20).Value2 = paraArray[87];
+                    GetValuePos("Specific Properties", "WVTR at 23oC/85%r.h.", 21).Value2 = paraArray[88];
+                    GetValuePos("Specific Properties", "Oxygen transmission rate at 23oC/0%r.h.", 22).Value2 = paraArray[89];
+                    GetValuePos("Specific Properties", "Oxygen transmission rate at 23oC/85%r.h.", 23).Value2 = paraArray[90];
+                    GetValuePos("Specific Properties", "Carbon Dioxide transm. rate at 23oC/0%r.h.", 24).Value2 = paraArray[91];
+                    GetValuePos("Specific Properties", "Carbon Dioxide transm. rate at 23oC/85%r.h.", 25).Value2 = paraArray[92];
+                    GetValuePos("Specific Properties", "Minimum achievable thickness", 26).Value2 = paraArray[93];
+                    GetValuePos("Specific Properties", "Type of extrusion", 27).Value2 = paraArray[94];
+                    GetValuePos("Specific Properties", "Thickness of specimen", 28).Value2 = paraArray[95];
                 }
 
             }
@@ -1545,7 +1546,7 @@ namespace DBConverter
 
             for (index2 = 0; index2 < directs.Length; index2++)
             {
-                index = directs[index2].LastIndexOf("\\", directs[index2].Length - 1);
+                index = directs[index2].LastIndexOf(Path.DirectorySeparatorChar, directs[index2].Length - 1);
                 companyname = directs[index2].Substring(index + 1, directs[index2].Length - index - 1);
                 // The output folder is created from the still-encoded folder name, before
                 // Correctname. WriteToExcels encodes companyname again, so both refer to the same
@@ -1591,7 +1592,7 @@ namespace DBConverter
 
             for (index2 = 0; index2 < directs.Length; index2++)
             {
-                index = directs[index2].LastIndexOf("\\", directs[index2].Length - 1);
+                index = directs[index2].LastIndexOf(Path.DirectorySeparatorChar, directs[index2].Length - 1);
                 companyname = directs[index2].Substring(index + 1, directs[index2].Length - index - 1);
                 if (!Directory.Exists(DBConverter.Properties.Settings.Default.ExcelfileDir + companyname))
                 {
@@ -1676,7 +1677,7 @@ namespace DBConverter
             ProgressbarHelper.SetValue(ref doingProgressBar, 0, all, ref doingLabel, "Loading C");
             for (index2 = 0; index2 < directs.Length; index2++)
             {
-                index = directs[index2].LastIndexOf("\\", directs[index2].Length - 1);
+                index = directs[index2].LastIndexOf(Path.DirectorySeparatorChar, directs[index2].Length - 1);
                 companyname = directs[index2].Substring(index + 1, directs[index2].Length - index - 1);
                 if (!Directory.Exists(DBConverter.Properties.Settings.Default.ExcelfileDir + companyname))
                 {
@@ -2183,11 +2184,11 @@ namespace DBConverter
                 }
                 if (ValueNotEmpty(paraArray[0]))
                 {
-                    CS.L = String.Format("    L(Melt flow index)          {0}", double.Parse(paraArray[0], System.Globalization.NumberStyles.Float).ToString("G"));
+                    CS.L = String.Format("    L(Melt-flow-index)          {0}", double.Parse(paraArray[0], System.Globalization.NumberStyles.Float).ToString("G"));
                 }
                 else
                 {
-                    CS.L = String.Format("    L(Melt flow index)          {0}", paraArray[0]);
+                    CS.L = String.Format("    L(Melt-flow-index)          {0}", paraArray[0]);
                 }
 
                 Campuslist.Add(CS);
@@ -3045,8 +3046,8 @@ namespace DBConverter
 
                 // The output goes beside the chosen folder and is named after it: "...\parent\set"
                 // gives "...\parent\set.DBS".
-                string prepath = StringHelper.LastLeftof(folderBrowserDialog1.SelectedPath, "\\") + "\\";
-                string temppath = StringHelper.LastRightof(folderBrowserDialog1.SelectedPath, "\\") + ".DBS";
+                string prepath = StringHelper.LastLeftof(folderBrowserDialog1.SelectedPath, Path.DirectorySeparatorChar.ToString()) + Path.DirectorySeparatorChar;
+                string temppath = StringHelper.LastRightof(folderBrowserDialog1.SelectedPath, Path.DirectorySeparatorChar.ToString()) + ".DBS";
                 WriteSimpoeListToFile(prepath + temppath);
             }
         }
@@ -3117,8 +3118,8 @@ namespace DBConverter
                     SimpoeList[i] = SS;
                 }
 
-                string prepath = StringHelper.LastLeftof(folderBrowserDialog1.SelectedPath, "\\") + "\\";
-                string temppath = StringHelper.LastRightof(folderBrowserDialog1.SelectedPath, "\\") + ".DBS";
+                string prepath = StringHelper.LastLeftof(folderBrowserDialog1.SelectedPath, Path.DirectorySeparatorChar.ToString()) + Path.DirectorySeparatorChar;
+                string temppath = StringHelper.LastRightof(folderBrowserDialog1.SelectedPath, Path.DirectorySeparatorChar.ToString()) + ".DBS";
                 WriteSimpoeListToFile(prepath + temppath);
             }
         }

@@ -6,10 +6,10 @@ namespace Helper
 {
     public class StringHelper
     {
-        public static string GetFileldStringSlow(string str, char[] splitChar, int index)
+        public static string GetFileldStringSlow(string str, char splitChar, int index)
         {
             // Separators in a row make no empty fields, so "a,,b" with ',' gives "a" then "b".
-            string[] fields = str.Split(splitChar, StringSplitOptions.RemoveEmptyEntries);
+            string[] fields = str.Split(new char[] { splitChar }, StringSplitOptions.RemoveEmptyEntries);
 
             // index must not be negative; an index past the last field returns "".
             if (index < fields.Length)

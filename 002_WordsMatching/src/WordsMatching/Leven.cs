@@ -39,7 +39,7 @@ namespace WordsMatching {
 
 		public float GetSimilarity(String string1, String string2) {
 			// Example: "kitten" and "sitting" give distance 3 and longer length 7, so the score is
-			// 4.
+			// 1 - 3/7 = 0.571.
 			float dis = ComputeDistance(string1, string2);
 
 			int maxLenth = string1.Length;
@@ -51,7 +51,7 @@ namespace WordsMatching {
 				return (1.0F);
 			}
 
-			return (maxLenth - dis);
+			return (1 - dis / maxLenth);
 		}
 	}
 }
