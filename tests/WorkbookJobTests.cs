@@ -81,5 +81,49 @@ namespace DBConverter.Tests
             Assert.AreEqual("Cross-Arrhenius (6 constants)", form.m_sVistext);
             Assert.AreEqual("", form.m_sPvttext);
         }
+    
+        [Test]
+        public void TextToWorkbookAndBackGivesTheSameRecords()
+        {
+            string book = Workbook(With(new[] { "Viscosity", "D1", "29", "4E+12" }, new[] { "Viscosity", "D2", "30", "263" }, new[] { "Viscosity", "D3", "31", "0" },
+                new[] { "Viscosity", "A1", "27", "29" }, new[] { "Viscosity", "A2", "28", "51.6" }, new[] { "Viscosity", "t*", "26", "2E+05" }, new[] { "Viscosity", "n", "25", "0.25" },
+                new[] { "pvT", "p'", "5", "2E+08" }, new[] { "pvT", "v'", "6", "8E-04" }, new[] { "pvT", "R'", "7", "290" },
+                new[] { "Mechanical Properties", "N(N=1~10)", "10", "3" }, new[] { "Mechanical Properties", "Ge", "11", "1" }, new[] { "Mechanical Properties", "G1", "12", "2" },
+                new[] { "Mechanical Properties", "G2", "13", "3" }, new[] { "Mechanical Properties", "G3", "14", "4" }, new[] { "Mechanical Properties", "L1", "24", "5" },
+                new[] { "Mechanical Properties", "L2", "25", "6" }, new[] { "Mechanical Properties", "L3", "26", "7" }, new[] { "Curing Kinetic", "m", "2", "1" }, new[] { "Curing Kinetic", "n", "3", "2" }, new[] { "Curing Kinetic", "a1", "4", "3" },
+                new[] { "Curing Kinetic", "a2", "5", "4" }, new[] { "Curing Kinetic", "E1", "6", "5" }, new[] { "Curing Kinetic", "E2", "7", "6" },
+                new[] { "Heat of Reaction", "Heat of Reaction", "1", "3E+05" }, new[] { "Melt Flow Rate Index", "MFR", "1", "12" }, new[] { "Solid Density", "Melt Density", "1", "990" },
+                new[] { "Stress Optical Coefficient", "Above Tg", "1", "1E-09" }, new[] { "Stress Optical Coefficient", "Below Tg", "2", "2E-09" }),
+                "Variable Specific Heat", new[] { new double[] { 50, 1800 }, new double[] { 250, 2600 } });
+            MainApp.Main(new[] { "-totxt", book });
+            string[] records = File.ReadAllLines(book + ".~tmp");
+            MainApp.Main(new[] { "-toxls", book + ".~tmp", Dir + "back.xls", "PA6" });
+            MainApp.Main(new[] { "-totxt", Dir + "back.xls" });
+
+            Assert.AreEqual(records, File.ReadAllLines(Dir + "back.xls.~tmp"));
+            StringAssert.StartsWith("     B   4", records[2]);
+            StringAssert.StartsWith("     F   4", records[6]);
+            StringAssert.StartsWith("     J   9", records[11]);
+            StringAssert.StartsWith("     X   2", records[25]);
+        }
+
+        [Test]
+        public void RecordCountAndTypeChooseTheModelCells()
+        {
+            string[] lines = new string[28];
+            for (int i = 0; i < 26; i++) lines[i + 1] = "     " + "ABCDEFFGHIJKLMNOPQRSTUVWXY"[i] + "   -1";
+            lines[0] = "Grade 1  | 250  80  100  0.9  0.1   | Type:1";
+            lines[4] = "     D   5   1E-3  9000  1.5  10  20";
+            lines[5] = "     E   13   1  2  3  4  5  6  7  8  433.15  10  11  12  13";
+            lines[27] = "#EOF";
+            File.WriteAllLines(Dir + "records.~tmp", lines);
+            MainApp.ConvertTxtToExcel(Dir + "records.~tmp", Dir + "back.xls", "EP");
+
+            Assert.AreEqual("1E-3", Value(Dir + "back.xls", "Viscosity", "B", 48));
+            Assert.AreEqual("20", Value(Dir + "back.xls", "Viscosity", "c2", 52));
+            Assert.AreEqual("", Value(Dir + "back.xls", "Viscosity", "B", 10));
+            Assert.AreEqual("433.15", Value(Dir + "back.xls", "pvT", "B5, [K]", 30));
+            Assert.AreEqual("0.1", Value(Dir + "back.xls", "Processing and Design data", "Initial conversion", 5));
+        }
     }
 }
