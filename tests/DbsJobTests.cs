@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using Helper;
 using NUnit.Framework;
 using WordsMatching;
 
@@ -56,6 +58,87 @@ namespace DBConverter.Tests
             StringAssert.Contains("Prod X1       | 260    80    100\n     A    1   98\n     B    1   2000\n     C    1   200\n", dbs);
             StringAssert.Contains("     G    2   5E-05   5E-05\n", dbs);
             StringAssert.Contains("Prod X2       | 250    80    100\n     A    1   98\n     B    1   20000\n", dbs);
+        }
+
+        /// <summary>
+        /// A folder of M data files, line k of each holding base + k, with their specific-heat and
+        /// conductivity companions: two of PP and one of PA6.
+        /// </summary>
+        string WriteMoldflowFolder(string name, bool thermoset)
+        {
+            string folder = Dir + name;
+            Directory.CreateDirectory(folder);
+            string[][] files = { new[] { "PP Alpha", "Alpha 100", "MakerA", "PP" }, new[] { "PP Beta", "Beta 200", "MakerB", "PP" }, new[] { "PA Gamma", "Gamma 300", "MakerC", "PA6" } };
+            for (int f = 0; f < files.Length; f++)
+            {
+                string[] lines = Enumerable.Range(f * 1000, 70).Select(k => k.ToString()).ToArray();
+                lines[0] = "Header";
+                Array.Copy(files[f], 1, lines, 1, 3);
+                if (!thermoset) lines[12] = "Grade 20.00% Glass Fiber Filled";
+                string path = Path.Combine(folder, files[f][0]);
+                File.WriteAllText(path + ".txt", string.Join("\r\n", lines));
+                File.WriteAllText(path + "_比熱.txt", "T Cp\r\n1 200 0.18\r\n2 250 0.22\r\n");
+                File.WriteAllText(path + "_導性.txt", "T K\r\n1 200 0.0020\r\n2 250 0.0024\r\n");
+            }
+            return folder;
+        }
+
+        /// <summary>Runs an M job on a folder and reads its DBS back, checking the two group headers.</summary>
+        string[] RunMoldflowJob(string handler, bool thermoset)
+        {
+            string folder = WriteMoldflowFolder(thermoset ? "set" : "plastic", thermoset);
+            ClickThroughDialogs(new MainForm(), handler, "folderBrowserDialog1", folder);
+
+            string[] lines = File.ReadAllLines(folder + ".DBS");
+            string[] headers = lines.Where(line => char.IsDigit(line[0])).ToArray();
+            Assert.AreEqual(2, headers.Length);
+            StringAssert.StartsWith("1     1      PA6           | ", headers[0]);
+            StringAssert.StartsWith("2     2      PP           | ", headers[1]);
+            Set("PolymerDBSpath", folder + ".DBS");
+            new MainForm().LoadSimpoeList();
+            Assert.AreEqual(3, MainForm.SimpoeList.Count);
+            StringAssert.StartsWith("   1     Alpha 100 / MakerA       | ", MainForm.SimpoeList[1].Productname);
+            StringAssert.StartsWith("   2     Beta 200 / MakerB       | ", MainForm.SimpoeList[2].Productname);
+            // The specific heat averages 0.2, scaled by 1E+4, with a factor of 0.95 to 1.04.
+            Assert.That(double.Parse(StringHelper.GetToken(MainForm.SimpoeList[1].B, 3)), Is.InRange(1900, 2080));
+            return lines;
+        }
+
+        [Test]
+        public void ThermalPlasticFolderBecomesGroupedDbs()
+        {
+            RunMoldflowJob("MoldFlowDataToSimpoeData_Click", false);
+            SimpoeStruct alpha = MainForm.SimpoeList[1];
+            Assert.AreEqual("250", StringHelper.GetToken(alpha.D, 8));
+            Assert.AreEqual("13", StringHelper.GetToken(alpha.E, 2));
+            Assert.AreEqual("     M    1   20", alpha.M);
+        }
+
+        [Test]
+        public void ThermalSetFolderBecomesGroupedDbs()
+        {
+            RunMoldflowJob("MoldFlowThermalSetDataToSimpoeData_Click", true);
+            SimpoeStruct alpha = MainForm.SimpoeList[1];
+            Assert.AreEqual("0", alpha.Ejecttemp);
+            Assert.AreEqual("     A    1   0", alpha.A);
+            Assert.AreEqual("0.17", StringHelper.GetToken(alpha.D, 7));
+            Assert.AreEqual("21", StringHelper.GetToken(alpha.D, 8));
+            Assert.AreEqual("10", StringHelper.GetToken(alpha.E, 2));
+            Assert.AreEqual("6", StringHelper.GetToken(alpha.J, 2));
+        }
+
+        [Test]
+        public void ReplaceKeepsOnlyProductsWithOneMatch()
+        {
+            File.WriteAllText(Dir + "PolymerDBSpath.txt", DbsText("MakerC / Gamma 300", "MakerA / Alpha 100 natural", "MakerA / Alpha 100 black", "MakerZ / Delta 400"));
+            string chosen = Dir + "chosen.DBS";
+            File.WriteAllText(chosen, DbsText("Gamma 300 / MakerC", "Alpha 100 / MakerA", "Beta 200 / MakerB").Replace("M   -1", "M    1   30"));
+            ClickThroughDialogs(new MainForm(), "ReplaceSimpoeData_Click", "openFileDialog1", chosen);
+
+            string output = File.ReadAllText(chosen + ".Simpoe.DBS");
+            Assert.AreEqual(1, output.Split('\n').Count(line => line.Contains(" / ")));
+            StringAssert.Contains("   1     Gamma 300 / MakerC       | 250    80    100\n", output);
+            StringAssert.Contains("     M    1   30", output);
         }
     }
 }

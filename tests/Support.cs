@@ -1,9 +1,11 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using NUnit.Framework;
 
 namespace DBConverter.Tests
@@ -52,6 +54,38 @@ namespace DBConverter.Tests
         protected static void Click(MainForm form, string handler)
         {
             typeof(MainForm).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Runs a handler with a dialog of the form preset, pressing OK or Open on every dialog
+        /// that opens meanwhile (the folder or file dialog, then any message box).
+        /// </summary>
+        protected static void ClickThroughDialogs(MainForm form, string handler, string dialog, string path)
+        {
+            object chosen = typeof(MainForm).GetField(dialog, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            if (chosen is FolderBrowserDialog folder) folder.SelectedPath = path;
+            else ((OpenFileDialog)chosen).FileName = path;
+            Timer timer = new Timer { Interval = 300 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().Where(open => open != form).ToArray())
+                {
+                    Button ok = Buttons(open).FirstOrDefault(button => button.Text == "OK" || button.Text == "Open");
+                    if (ok != null) ok.PerformClick();
+                }
+            };
+            timer.Start();
+            Click(form, handler);
+            timer.Stop();
+        }
+
+        static IEnumerable<Button> Buttons(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child is Button button) yield return button;
+                foreach (Button inner in Buttons(child)) yield return inner;
+            }
         }
 
         protected static string Cell(string workbook, int row, int col)
