@@ -93,7 +93,8 @@ namespace DBConverter.Tests
                 new[] { "Mechanical Properties", "L2", "25", "6" }, new[] { "Mechanical Properties", "L3", "26", "7" }, new[] { "Curing Kinetic", "m", "2", "1" }, new[] { "Curing Kinetic", "n", "3", "2" }, new[] { "Curing Kinetic", "a1", "4", "3" },
                 new[] { "Curing Kinetic", "a2", "5", "4" }, new[] { "Curing Kinetic", "E1", "6", "5" }, new[] { "Curing Kinetic", "E2", "7", "6" },
                 new[] { "Heat of Reaction", "Heat of Reaction", "1", "3E+05" }, new[] { "Melt Flow Rate Index", "MFR", "1", "12" }, new[] { "Solid Density", "Melt Density", "1", "990" },
-                new[] { "Stress Optical Coefficient", "Above Tg", "1", "1E-09" }, new[] { "Stress Optical Coefficient", "Below Tg", "2", "2E-09" }),
+                new[] { "Stress Optical Coefficient", "Above Tg", "1", "1E-09" }, new[] { "Stress Optical Coefficient", "Below Tg", "2", "2E-09" },
+                new[] { "General Description", "Data Source", "4", "Lab 2021 sheet" }),
                 "Variable Specific Heat", new[] { new double[] { 50, 1800 }, new double[] { 250, 2600 } });
             MainApp.Main(new[] { "-totxt", book });
             string[] records = File.ReadAllLines(book + ".~tmp");
@@ -105,6 +106,7 @@ namespace DBConverter.Tests
             StringAssert.StartsWith("     F   4", records[6]);
             StringAssert.StartsWith("     J   9", records[11]);
             StringAssert.StartsWith("     X   2", records[25]);
+            Assert.AreEqual("     V   1   Lab 2021 sheet", records[23]);
         }
 
         [Test]

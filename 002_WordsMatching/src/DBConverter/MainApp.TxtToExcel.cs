@@ -157,7 +157,8 @@ namespace DBConverter
                         PutValues("Crystallization Kinetics", rest, 0, new[] { "Tm", "X∞", "n", "delta-Hc", "Kg", "1/t-half", "C1", "C2" }, 1);
                         break;
                     case 'V':
-                        PutValue("General Description", "Data Source", 4, rest);
+                        // The Data Source is one text: all of the line after the count, as it stands.
+                        PutValue("General Description", "Data Source", 4, lines[line - 1].Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries)[2]);
                         break;
                     case 'W':
                         PutValues("Juncture Loss Coefficients", rest, 0, new[] { "C1", "C2" }, 1);
