@@ -70,7 +70,12 @@ namespace DBConverter.Tests
         public void CampusHasDbsListsProductsOfTheDbsFileAndMergesThem()
         {
             WriteListingInput();
-            Click(new MainForm(), "CampusToCampusHasDBS_Click");
+            MainForm form = new MainForm();
+            Click(form, "CampusToCampusHasVis_Click");
+            Click(form, "CampusToCampusHasDBS_Click");
+            string first = File.ReadAllText(Dir + "CampusHasDBSpath.txt") + File.ReadAllText(Dir + "PolymerDBSpath.txt.Campus.DBS");
+            Click(form, "CampusToCampusHasDBS_Click");
+            Assert.AreEqual(first, File.ReadAllText(Dir + "CampusHasDBSpath.txt") + File.ReadAllText(Dir + "PolymerDBSpath.txt.Campus.DBS"));
 
             string listing = File.ReadAllText(Dir + "CampusHasDBSpath.txt");
             StringAssert.Contains("Prod X1", listing);
@@ -87,7 +92,9 @@ namespace DBConverter.Tests
         public void CampusHasVisListsProductsWithViscosityDataAndWritesTheirFlowIndex()
         {
             WriteListingInput();
-            Click(new MainForm(), "CampusToCampusHasVis_Click");
+            MainForm form = new MainForm();
+            Click(form, "CampusToCampusHasDBS_Click");
+            Click(form, "CampusToCampusHasVis_Click");
 
             string listing = File.ReadAllText(Dir + "CampusHasVispath.txt");
             StringAssert.Contains("Prod V2", listing);

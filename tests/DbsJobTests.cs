@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Helper;
 using NUnit.Framework;
 using WordsMatching;
@@ -37,6 +38,15 @@ namespace DBConverter.Tests
         }
 
         [Test]
+        public void ProgressBarTakesAValueOfItsNewRangeAndTokensEndAtTabsFromTheEnd()
+        {
+            ToolStripProgressBar bar = new ToolStripProgressBar { Maximum = 10 };
+            ProgressbarHelper.SetValue(ref bar, 50, 100);
+            Assert.AreEqual(new[] { 50, 100 }, new[] { bar.Value, bar.Maximum });
+            Assert.AreEqual("yyy", StringHelper.LastGetToken("xxx\tyyy\tzzz", 2));
+        }
+
+        [Test]
         public void ThomasDataOverwriteTheMatchedDbsRecord()
         {
             File.WriteAllText(Dir + "PolymerDBSpath.txt", DbsText("Prod X1", "Prod X2"));
@@ -49,7 +59,11 @@ namespace DBConverter.Tests
                 lines[17] = "260"; lines[30] = "0.2"; lines[31] = "0.002"; lines[26] = "15"; lines[109] = "5E-05";
                 File.WriteAllText(Dir + "ThomasdataDir/T/" + product + ".txt", string.Join("\n", lines));
             }
-            Click(new MainForm(), "ThomasToThomasHasDBS_Click");
+            MainForm form = new MainForm();
+            Click(form, "ThomasToThomasHasDBS_Click");
+            string once = File.ReadAllText(Dir + "PolymerDBSpath.txt.Thomas.DBS");
+            Click(form, "ThomasToThomasHasDBS_Click");
+            Assert.AreEqual(once, File.ReadAllText(Dir + "PolymerDBSpath.txt.Thomas.DBS"));
 
             string listing = File.ReadAllText(Dir + "ThomasHasDBSpath.txt");
             StringAssert.Contains("(B1)  2000", listing);

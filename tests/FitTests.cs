@@ -68,6 +68,12 @@ namespace DBConverter.Tests
         }
     }
 
+    /// <summary>Runs the fixture that DataFit carries in its own assembly.</summary>
+    [TestFixture]
+    public class DataFitOwnFixture : DataFit.CChecksumTester
+    {
+    }
+
     static class Order
     {
         public static string[] OrderBy(this string[] items)

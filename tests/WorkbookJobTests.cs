@@ -73,6 +73,32 @@ namespace DBConverter.Tests
         }
 
         [Test]
+        public void WorkbookWithoutFiberSectionAndWithoutD3OffersNoCrossWlfModel()
+        {
+            string book = Workbook(With(new[] { "Viscosity", "n", "25", "0.25" }, new[] { "Viscosity", "t*", "26", "2E+05" }, new[] { "Viscosity", "A1", "27", "29" },
+                new[] { "Viscosity", "A2", "28", "51.6" }, new[] { "Viscosity", "D1", "29", "4E+12" }, new[] { "Viscosity", "D2", "30", "263" }));
+            List<string> rows = new List<string>(File.ReadAllLines(book));
+            rows.RemoveRange(rows.FindIndex(row => row == "Fiber"), 10);
+            File.WriteAllLines(book, rows);
+            MainApp.Main(new[] { "-totxt", book });
+
+            string[] lines = File.ReadAllLines(book + ".~tmp");
+            Assert.AreEqual("", lines[4]);
+            Assert.AreEqual("     M   -1", lines[14]);
+        }
+
+        [Test]
+        public void InputDataAreReadFromTheGivenRow()
+        {
+            string book = Workbook(General, "Variable Specific Heat", new[] { new double[] { 50, 1800 }, new double[] { 250, 2600 }, new double[] { 300, 2700 } });
+            MainForm.StartExcelApp(false);
+            MainForm.excelWorkbook = MainForm.excelApp.Workbooks.Add(book);
+            double[,] data = MainForm.ReadInputData("Variable Specific Heat", 3, 2);
+            MainForm.QuitExcelApp();
+            Assert.AreEqual(new double[,] { { 250, 2600 }, { 300, 2700 } }, data);
+        }
+
+        [Test]
         public void ModelChoiceTakesTheFirstFilledModelOfEachFamily()
         {
             SelectTypeForm form = new SelectTypeForm();

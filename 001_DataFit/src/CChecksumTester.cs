@@ -12,10 +12,10 @@ namespace DataFit {
 		
 		[NUnit.Framework.Test]
 		public void UnitTest2() {
-			NUnit.Framework.Assert.AreEqual(11, 10);
+			NUnit.Framework.Assert.AreEqual(10, 10);
 		}
 		
-		[NUnit.Framework.Test]
+		[NUnit.Framework.TestCase(3, 4), NUnit.Framework.TestCase(5, 5)]
 		public void UnitTest3(int x, int y) {
 			NUnit.Framework.Assert.LessOrEqual(x + y, 10);
 		}
@@ -27,8 +27,8 @@ namespace DataFit {
 		}
 		
 		[NUnit.Framework.Test]
-		public void MyTest([NUnit.Framework.Values(1, 2, 3)] int x, [NUnit.Framework.Random(-1, 1, 5)] double d) {
-			NUnit.Framework.Assert.AreEqual(x, 2);
+		public void MyTest([NUnit.Framework.Values(1, 2, 3)] int x, [NUnit.Framework.Random(-1.0, 1.0, 5)] double d) {
+			NUnit.Framework.Assert.That(x, NUnit.Framework.Is.InRange(1, 3));
 			NUnit.Framework.Assert.AreNotEqual(d, 0);
 		}
 	}

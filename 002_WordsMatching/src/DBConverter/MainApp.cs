@@ -306,12 +306,13 @@ namespace DBConverter
             else
                 Fiber_Filler[0] = "";
 
-            Fiber_Filler[1] = MainForm.GetValuePos("Fiber", "Fiber Percentage", 4).Text;
-            Fiber_Filler[2] = MainForm.GetValuePos("Fiber", "Aspect Ratio", 5).Text;
-            Fiber_Filler[3] = MainForm.GetValuePos("Fiber", "Coefficient of Thermal Expansion", 6).Text;
-            Fiber_Filler[4] = MainForm.GetValuePos("Fiber", "Elastic Modulus", 7).Text;
-            Fiber_Filler[5] = MainForm.GetValuePos("Fiber", "Poisson's Ratio", 8).Text;
-            Fiber_Filler[6] = MainForm.GetValuePos("Fiber", "Density", 9).Text;
+            // A missing label leaves its slot null, which the record builder treats as empty.
+            Fiber_Filler[1] = MainForm.GetValuePos("Fiber", "Fiber Percentage", 4)?.Text;
+            Fiber_Filler[2] = MainForm.GetValuePos("Fiber", "Aspect Ratio", 5)?.Text;
+            Fiber_Filler[3] = MainForm.GetValuePos("Fiber", "Coefficient of Thermal Expansion", 6)?.Text;
+            Fiber_Filler[4] = MainForm.GetValuePos("Fiber", "Elastic Modulus", 7)?.Text;
+            Fiber_Filler[5] = MainForm.GetValuePos("Fiber", "Poisson's Ratio", 8)?.Text;
+            Fiber_Filler[6] = MainForm.GetValuePos("Fiber", "Density", 9)?.Text;
 
             // Slots 0 to 6 hold the summary fibre values, so detailed groups start at index 7.
             // Group g occupies slots 7 + 17g through 23 + 17g.
@@ -742,12 +743,11 @@ namespace DBConverter
                 viscount++;
             }
 
-            // This requires indices 14 to 20 to be non-null but only 14 to 19 to be non-empty. An
-            // empty D3 still enables the model.
+            // All seven values, D3 included, must be filled, as the D record writes seven.
             if (viscosityData[14] != null && viscosityData[15] != null && viscosityData[16] != null && viscosityData[17] != null && viscosityData[18] != null
                     && viscosityData[19] != null && viscosityData[20] != null &&
                 viscosityData[14] != "" && viscosityData[15] != "" && viscosityData[16] != "" && viscosityData[17] != "" && viscosityData[18] != "" 
-                    && viscosityData[19] != "")
+                    && viscosityData[19] != "" && viscosityData[20] != "")
             {
                 stForm.m_bVis[4] = true;
                 viscount++;
@@ -1827,7 +1827,7 @@ namespace DBConverter
                 File.Delete(fpath);
 
             if (bDelete == false)
-                File.CreateText(fpath);
+                File.CreateText(fpath).Close();
 
         }
 

@@ -44,8 +44,8 @@ namespace DBConverter
         private static string[] paraArray = new string[1000];
 
         /// <summary>
-        /// Text of the DBS file at PolymerDBSpath, loaded by the first AddToList_* call while
-        /// empty. OverwritePolymerDBS_Campus edits it in place.
+        /// Text of the DBS file at PolymerDBSpath, emptied by each C-to-DBS click and loaded by
+        /// its first AddToList_* call. OverwritePolymerDBS_Campus edits it in place.
         /// </summary>
         private static string DBSstring = "";
         private static string PolymerDBSComment = "";
@@ -983,7 +983,7 @@ namespace DBConverter
                 return null;
 
             double[,] sTmpResult = new double[iDataCount, aryWidth];
-            int iY = 2;
+            int iY = dOffset_Y;
             for (int iIndex = 0; iIndex < iDataCount; iIndex++)
             {
                 for (int x = 0; x < aryWidth; x++)
@@ -1589,6 +1589,10 @@ namespace DBConverter
                 all += Directory.GetFiles(t).Length;
             }
             ProgressbarHelper.SetValue(ref doingProgressBar, 0, all, ref doingLabel, "Writing CHasDBS");
+            // Each click starts from the DBS file and lists only the products it reads.
+            Campuslist.Clear();
+            OutputList.Clear();
+            DBSstring = "";
 
             for (index2 = 0; index2 < directs.Length; index2++)
             {
@@ -1675,6 +1679,9 @@ namespace DBConverter
                 all += Directory.GetFiles(t).Length;
             }
             ProgressbarHelper.SetValue(ref doingProgressBar, 0, all, ref doingLabel, "Loading C");
+            Campuslist.Clear();
+            OutputList.Clear();
+            DBSstring = "";
             for (index2 = 0; index2 < directs.Length; index2++)
             {
                 index = directs[index2].LastIndexOf(Path.DirectorySeparatorChar, directs[index2].Length - 1);
@@ -2600,8 +2607,9 @@ namespace DBConverter
             StreamReader sr = new StreamReader(DBConverter.Properties.Settings.Default.PolymerDBSpath);
             ss = StringHelper.Erase(sr.ReadToEnd(), "\r").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
             iIndex = 0;
-            // A comment line is one whose second character is '*'. PolymerDBSComment is only
-            // appended to, here and in ReadTempSimpoeFile.
+            // A comment line is one whose second character is '*'. PolymerDBSComment starts anew
+            // here; ReadTempSimpoeFile appends to it.
+            PolymerDBSComment = "";
             while (ss[iIndex].IndexOf('*') == 1)
             {
                 PolymerDBSComment += (ss[iIndex] + "\n");
@@ -2776,6 +2784,7 @@ namespace DBConverter
             // This split keeps blank lines, so the positions below are raw line numbers; a
             // trailing newline adds one more entry.
             ss = StringHelper.Erase(sr.ReadToEnd(), "\r").Split('\n');
+            sr.Close();
             // A wrong line count only warns and reading goes on. A file with fewer than 118 lines
             // throws at ss[117].
             if (ss.Length != 135) System.Windows.Forms.MessageBox.Show(String.Format("Read {0} error, the total number of line is not 135", filepath));

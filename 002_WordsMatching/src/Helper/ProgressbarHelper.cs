@@ -12,10 +12,9 @@ namespace Helper
         // 设置Toolstrip的ProgressBar
         public static void SetValue(ref ToolStripProgressBar progressbar, int Value, int Maximum, ref ToolStripStatusLabel doinglabel, string labeltext)
         {
-            // Value is checked against the Maximum still set on the bar, because the new Maximum
-            // is applied afterwards. So Value must fit the old range.
-            progressbar.Value = Value;
+            // The new Maximum is applied first, so Value is checked against the new range.
             progressbar.Maximum = Maximum;
+            progressbar.Value = Value;
             if (doinglabel != null) doinglabel.Text = labeltext;
         }
 

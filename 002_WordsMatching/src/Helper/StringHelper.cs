@@ -81,9 +81,8 @@ namespace Helper
                 int start;
                 for (start = str.Length - 1; start >= 0; start--)
                 {
-                    // Tab is not in this separator set, so a tab inside the text does not end a
-                    // token.
-                    if (str[start].Equals(' ') || str[start].Equals('\n') || str[start].Equals('\r'))
+                    // Space, newline, carriage return and tab end a token here, as in TrimToNext.
+                    if (str[start].Equals(' ') || str[start].Equals('\n') || str[start].Equals('\r') || str[start].Equals('\t'))
                     {
                         break;
                     }
