@@ -12,7 +12,7 @@ namespace DataFit {
 		/// <summary>
 		/// Sets every coefficient, right-hand side and solution of the system to 0. Its size stays.
 		/// </summary>
-		public static unsafe void bae(LinearEquations* eq) {
+		public static unsafe void Clear(LinearEquations* eq) {
 			for (int i = 0; i < LinearEquations.MaxSize * LinearEquations.MaxSize; i++) {
 				eq->A[i] = 0;
 			}
@@ -23,7 +23,7 @@ namespace DataFit {
 		}
 
 		/// <summary>
-		/// Allocates unmanaged memory of the given size in bytes, released by bhx.
+		/// Allocates unmanaged memory of the given size in bytes, released by Free.
 		/// </summary>
 		public static unsafe void* Allocate(int bytes) {
 			return (void*)Marshal.AllocHGlobal(bytes);
@@ -32,7 +32,7 @@ namespace DataFit {
 		/// <summary>
 		/// Frees memory that Allocate gave; null is passed over.
 		/// </summary>
-		public static unsafe void bhx(void* memory) {
+		public static unsafe void Free(void* memory) {
 			if (memory != null) {
 				Marshal.FreeHGlobal((IntPtr)memory);
 			}

@@ -1,7 +1,7 @@
 namespace DataFit {
 
 	using System;
-	using System.Runtime.InteropServices;
+	using System.Collections.Generic;
 
 	/// <summary>
 	/// Holds raw pointer arrays and fit coefficients. The solvers read B5, B8 and Presr through
@@ -195,8 +195,8 @@ namespace DataFit {
 		/// Only Volum and Tempr are passed on. The other pointer fields are not released here.
 		/// </summary>
 		private unsafe void ReleaseArrays() {
-			Module1.bhx((void*)this.Volum);
-			Module1.bhx((void*)this.Tempr);
+			Module1.Free(this.Volum);
+			Module1.Free(this.Tempr);
 		}
 		
 		/// <summary>
@@ -205,13 +205,13 @@ namespace DataFit {
 		/// (rising) and volumes.
 		/// </summary>
 		public unsafe void ReadFromArary(int nGroup, double[,] data1, double[,] data2) {
-			System.Collections.Generic.SortedDictionary<double, System.Collections.Generic.SortedDictionary<double, double>> isobars =
-				new System.Collections.Generic.SortedDictionary<double, System.Collections.Generic.SortedDictionary<double, double>>();
+			SortedDictionary<double, SortedDictionary<double, double>> isobars =
+				new SortedDictionary<double, SortedDictionary<double, double>>();
 			int row = 0;
 			for (int g = 0; g < nGroup; g++) {
 				for (int k = 0; k < (int)data1[g, 2]; k++, row++) {
 					if (!isobars.ContainsKey(data2[row, 1])) {
-						isobars[data2[row, 1]] = new System.Collections.Generic.SortedDictionary<double, double>();
+						isobars[data2[row, 1]] = new SortedDictionary<double, double>();
 					}
 					isobars[data2[row, 1]][data1[g, 1]] = data2[row, 2];
 				}
@@ -228,12 +228,12 @@ namespace DataFit {
 			double* volumes = (double*)(this.Volum + this.nP);
 			double* temperatures = (double*)(this.Tempr + this.nP);
 			this.iP = 0;
-			foreach (System.Collections.Generic.KeyValuePair<double, System.Collections.Generic.SortedDictionary<double, double>> isobar in isobars) {
+			foreach (KeyValuePair<double, SortedDictionary<double, double>> isobar in isobars) {
 				this.Presr[this.iP] = isobar.Key;
 				this.nT[this.iP] = isobar.Value.Count;
 				this.Volum[this.iP] = volumes;
 				this.Tempr[this.iP] = temperatures;
-				foreach (System.Collections.Generic.KeyValuePair<double, double> point in isobar.Value) {
+				foreach (KeyValuePair<double, double> point in isobar.Value) {
 					*temperatures++ = point.Key;
 					*volumes++ = point.Value;
 				}
@@ -401,7 +401,7 @@ namespace DataFit {
 		/// </summary>
 		private unsafe double[] FitDomain(bool isMelt, LinearEquations* eq) {
 			int size = isMelt ? 4 : 6;
-			System.Collections.Generic.List<double[]> points = new System.Collections.Generic.List<double[]>();
+			List<double[]> points = new List<double[]>();
 			for (int i = 0; i < this.nP; i++) {
 				for (int k = 0; k < this.nT[i]; k++) {
 					double tt = this.b5 + this.b6 * this.Presr[i];
@@ -451,7 +451,7 @@ namespace DataFit {
 				for (int a = 0; a < size; a++) {
 					maxDiag = Math.Max(maxDiag, jtj[a, a]);
 				}
-				Module1.bae(eq);
+				Module1.Clear(eq);
 				for (int a = 0; a < size; a++) {
 					for (int b = 0; b < size; b++) {
 						eq->A[a * LinearEquations.MaxSize + b] = jtj[a, b];
@@ -485,7 +485,7 @@ namespace DataFit {
 		/// Sum of squared relative errors of a domain's points; with jtj and jtr given it also adds
 		/// up the normal equations from numerical derivatives.
 		/// </summary>
-		private static double DomainCost(System.Collections.Generic.List<double[]> points, double[] p, double[,] jtj, double[] jtr) {
+		private static double DomainCost(List<double[]> points, double[] p, double[,] jtj, double[] jtr) {
 			int size = p.Length;
 			double sum = 0;
 			double[] grad = new double[size];
@@ -520,7 +520,7 @@ namespace DataFit {
 		}
 
 		public unsafe void Solver_b6(LinearEquations* eq) {
-			Module1.bae(eq);
+			Module1.Clear(eq);
 			double sumFirst = 0;
 			double sumB5 = 0;
 			double sumPresr = 0;
@@ -549,7 +549,7 @@ namespace DataFit {
 		}
 		
 		public unsafe void Solver_b9(LinearEquations* eq) {
-			Module1.bae(eq);
+			Module1.Clear(eq);
 			double sumFirst = 0;
 			double sumB5 = 0;
 			double sumPresr = 0;
@@ -563,11 +563,10 @@ namespace DataFit {
 				sumPresr = this.Presr[this.iP] + sumPresr;
 				this.iP = this.iP + 1;
 			}
-			double result = (sumB5 - sumFirst - 0) / sumPresr;
-			this.b9 = result;
+			this.b9 = (sumB5 - sumFirst) / sumPresr;
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+		protected virtual void Dispose(bool disposing) {
 			// Native arrays are freed only on the explicit path. A call with false releases
 			// nothing.
 			if (disposing) {

@@ -70,7 +70,7 @@ namespace DataFit {
 				}
 				bool improved = false;
 				while (!improved && lambda < 1E+12) {
-					Module1.bae(&eq);
+					Module1.Clear(&eq);
 					for (int a = 0; a < 4; a++) {
 						for (int b = 0; b < 4; b++) {
 							eq.A[a * LinearEquations.MaxSize + b] = jtj[a, b] * (a == b ? 1 + lambda : 1);
