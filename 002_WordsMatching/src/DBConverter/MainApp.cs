@@ -61,7 +61,7 @@ namespace DBConverter
             }
             else if (args.Length == 1 && args[0] == "-tocheckversion")
             {
-                 CheckExcelVecvion();
+                 CheckExcelVersion();
             }
 
         }
@@ -541,7 +541,7 @@ namespace DBConverter
                     break;
 
                 sTemp = MainForm.GetValuePos("Viscosity input data", i, 0).Text;
-                if (sTemp == null || !(sTemp != ""))
+                if (sTemp == null || sTemp == "")
                     break;
 
                 datacount++;
@@ -573,7 +573,7 @@ namespace DBConverter
                     break;
 
                 sTemp = MainForm.GetValuePos("pvT input data", i, 0).Text;
-                if (sTemp == null || !(sTemp != ""))
+                if (sTemp == null || sTemp == "")
                     break;
 
                 datacount++;
@@ -615,7 +615,7 @@ namespace DBConverter
                     }
                     // Each measurement row stores its 1-based group number followed by the two
                     // values from columns 1 and 2.
-                    pvtfitdata.data2[jj, 0] = (double)(group);
+                    pvtfitdata.data2[jj, 0] = group;
                     pvtfitdata.data2[jj, 1] = double.Parse(RemoveNonNumberChar(MainForm.GetValuePos("pvT input data", i, 1).Text), NumberStyles.Float);
                     pvtfitdata.data2[jj, 2] = double.Parse(RemoveNonNumberChar(MainForm.GetValuePos("pvT input data", i, 2).Text), NumberStyles.Float);
                     i++;
@@ -682,7 +682,7 @@ namespace DBConverter
                 if (variablespecificheat != null && variablespecificheat.GetUpperBound(0) + 1 > 0)
                 {
                     i = variablespecificheat.GetUpperBound(0) + 1;
-                    currItem.B = "     B   " + System.Convert.ToString((i * 2)) + " ";
+                    currItem.B = "     B   " + Convert.ToString(i * 2) + " ";
                     for (Int32 jj=0; jj< i;jj++)
                     {
                         currItem.B = currItem.B + "  " + Convert.ToString(variablespecificheat[jj, 0]) + "  " + Convert.ToString(variablespecificheat[jj, 1]);
@@ -701,7 +701,7 @@ namespace DBConverter
                 if (variablethermalconductivity != null && variablethermalconductivity.GetUpperBound(0) + 1 > 0)
                 {
                     i = variablethermalconductivity.GetUpperBound(0) + 1;
-                    currItem.C = "     C   " + System.Convert.ToString((i * 2)) + " ";
+                    currItem.C = "     C   " + Convert.ToString(i * 2) + " ";
                     for (Int32 jj = 0; jj < i; jj++)
                     {
                         currItem.C = currItem.C + "  " + Convert.ToString(variablethermalconductivity[jj, 0]) + "  " + Convert.ToString(variablethermalconductivity[jj, 1]);
@@ -1025,7 +1025,7 @@ namespace DBConverter
                     i = i + 1;
                 }
 
-                currItem.M = "     M   " + System.Convert.ToString(System.Convert.ToInt16(17 * i)) + "   ";
+                currItem.M = "     M   " + Convert.ToString(17 * i) + "   ";
                 for (Int32 jj = 0; jj < 17*i; jj++)
                 {
                     currItem.M = currItem.M + MainForm.GetEmptyValIfNullStr(Fiber_Filler[7 + jj]);
@@ -1762,7 +1762,7 @@ namespace DBConverter
         /// Starts Excel only to read its Version string. A marker file under CommonApplicationData
         /// is created when the major version is 12 or higher, and deleted when it is lower.
         /// </summary>
-        public static void CheckExcelVecvion()
+        public static void CheckExcelVersion()
         {
 
             if(MainForm.StartExcelApp(false)==false)
@@ -1836,9 +1836,9 @@ namespace DBConverter
         /// character outside that set. For example, "1.5e3 Pa" becomes "1.5e3". A null input
         /// throws.
         /// </summary>
-        public static string RemoveNonNumberChar(string filepath)
+        public static string RemoveNonNumberChar(string text)
         {
-            return new string(filepath.ToCharArray()
+            return new string(text.ToCharArray()
                                .TakeWhile(c => "0123456789-+.eE".Contains(c))
                                .ToArray());
         }
