@@ -567,11 +567,9 @@ namespace DBConverter
         /// </summary>
         public static int FoundGroup(int iInList)
         {
-            int i;
             for (int iCor = 0; iCor < GroupIndexList.Count - 1; iCor++)
             {
-                i = GroupIndexList[iCor + 1];
-                if (iInList < i) return iCor;
+                if (iInList < GroupIndexList[iCor + 1]) return iCor;
             }
             return -1;
         }
@@ -3520,11 +3518,11 @@ namespace DBConverter
                     word2 = StringHelper.Erase(word2, "!");
                     word2 = StringHelper.Erase(word2, "(?)");
                     word2 = StringHelper.Erase(word2, "?");
-                    MatchsMaker MGML = new MatchsMaker(rword1, word2);
+                    MatchsMaker matcher = new MatchsMaker(rword1, word2);
 
                     string tmpword1 = StringHelper.LastGetToken(rword1, 1);
                     string tmpword2 = StringHelper.LastGetToken(word2, 1);
-                    float score = MGML.Score;
+                    float score = matcher.Score;
                     // Names whose last tokens differ lose 0.04, so "X 10" against "X 20" needs a
                     // raw score above 0.97 to be listed. The line written shows the raw score.
                     if (tmpword1 != tmpword2)
@@ -3557,7 +3555,7 @@ namespace DBConverter
                             String.Format("{0, -5}", 
                                 StringHelper.GetToken(SimpoeList[ii].D, 2)) + 
                                 String.Format("{0, -5}", StringHelper.GetToken(SimpoeList[ii].E, 2)) + 
-                            "  " + MGML.Score.ToString());
+                            "  " + matcher.Score.ToString());
                         
                     }
                     Helper.ProgressbarHelper.PerformStepEx(ref doingProgressBar, ref percentLabel);    

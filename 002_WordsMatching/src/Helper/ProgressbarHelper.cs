@@ -32,7 +32,7 @@ namespace Helper
             progressbar.PerformStep();   // 增加１个
 
             // 显示进度，表示正在处理
-            if (percentlabel != null) percentlabel.Text = Convert.ToString((int)((double)(progressbar.Value) / (double)progressbar.Maximum * 10000) / 100d);   // 显示进度
+            if (percentlabel != null) percentlabel.Text = Convert.ToString((int)((double)progressbar.Value / progressbar.Maximum * 10000) / 100d);   // 显示进度
 
             // Others Process
             Application.DoEvents();  // Windows的message响应
