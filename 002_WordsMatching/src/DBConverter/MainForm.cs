@@ -1739,7 +1739,7 @@ namespace DBConverter
         /// H and L are set, which are exactly the lines OverwritePolymerDBS_Campus writes.
         /// </summary>
         public void TransferCampusToSimpoelist() {
-            string sVisc;
+            string sText;
             string sMPin;
             string sMPma;
             string sMPce;
@@ -1761,15 +1761,15 @@ namespace DBConverter
                     // by "<DBS name> | <DBS temps>". Field 1 by '|' therefore starts with the
                     // three C temperatures, and field 2 holds the DBS temperatures.
                     SS.Productname = t.Productname.Substring(65, t.Productname.Length - 65);
-                    sVisc = StringHelper.GetFileldStringSlow(t.Productname, '|', 1);
-                    sMPin = StringHelper.GetToken(sVisc, 1);
-                    sMPma = StringHelper.GetToken(sVisc, 2);
-                    sMPce = StringHelper.GetToken(sVisc, 3);
+                    sText = StringHelper.GetFileldStringSlow(t.Productname, '|', 1);
+                    sMPin = StringHelper.GetToken(sText, 1);
+                    sMPma = StringHelper.GetToken(sText, 2);
+                    sMPce = StringHelper.GetToken(sText, 3);
 
-                    sVisc = StringHelper.GetFileldStringSlow(t.Productname, '|', 2);
-                    sVI = StringHelper.GetToken(sVisc, 1);
-                    sVI1 = StringHelper.GetToken(sVisc, 2);
-                    sVI2 = StringHelper.GetToken(sVisc, 3);
+                    sText = StringHelper.GetFileldStringSlow(t.Productname, '|', 2);
+                    sVI = StringHelper.GetToken(sText, 1);
+                    sVI1 = StringHelper.GetToken(sText, 2);
+                    sVI2 = StringHelper.GetToken(sText, 3);
 
                     // Each C temperature that is empty ("-", "*", " " or "") falls back to the DBS
                     // value at the same position. Example: C "240 - 90" with DBS "250 60 100"
@@ -1782,27 +1782,27 @@ namespace DBConverter
                     SS.Productname += "       | " + sMPin + "    " + sMPma + "    " + sMPce;
 
                     //A1~L1
-                    sVisc = StringHelper.GetToken(t.A, 2);
+                    sText = StringHelper.GetToken(t.A, 2);
                     sMPce = StringHelper.GetToken(t.A, 3);
                     // Token 2 is the C value, already scaled by AddToList_*, and token 3 is the
                     // first DBS token. The C value replaces the DBS line only when that DBS token
                     // is "1". Example: "    A(GlassTrans.)   105" padded, then "1   98", splits
                     // into tokens "A(GlassTrans.)", "105", "1", "98" and gives SS.A = "1   105".
                     // With "-" in place of 105, the DBS text "1   98" is kept.
-                    if (ValueNotEmpty(sVisc) && sMPce == "1")
+                    if (ValueNotEmpty(sText) && sMPce == "1")
                     {
-                        SS.A = String.Format("{0, -4}{1}", sMPce, sVisc);
+                        SS.A = String.Format("{0, -4}{1}", sMPce, sText);
                     } else
                     {
                         SS.A = t.A.Substring(65, t.A.Length - 65);
                     }
 
 
-                    sVisc = StringHelper.GetToken(t.B, 2);
+                    sText = StringHelper.GetToken(t.B, 2);
                     sMPce = StringHelper.GetToken(t.B, 3);
-                    if (ValueNotEmpty(sVisc) && sMPce == "1")
+                    if (ValueNotEmpty(sText) && sMPce == "1")
                     {
-                        SS.B = String.Format("{0, -4}{1}", sMPce, sVisc);
+                        SS.B = String.Format("{0, -4}{1}", sMPce, sText);
                     }
                     else
                     {
@@ -1810,21 +1810,21 @@ namespace DBConverter
                     }
 
 
-                    sVisc = StringHelper.GetToken(t.C, 2);
+                    sText = StringHelper.GetToken(t.C, 2);
                     sMPce = StringHelper.GetToken(t.C, 3);
-                    if (ValueNotEmpty(sVisc) && sMPce == "1")
+                    if (ValueNotEmpty(sText) && sMPce == "1")
                     {
-                        SS.C = String.Format("{0, -4}{1}", sMPce, sVisc);
+                        SS.C = String.Format("{0, -4}{1}", sMPce, sText);
                     }
                     else {
                         SS.C = t.C.Substring(65, t.C.Length - 65);
                     }
 
-                    sVisc = StringHelper.GetToken(t.E, 2);
+                    sText = StringHelper.GetToken(t.E, 2);
                     sMPce = StringHelper.GetToken(t.E, 3);
-                    if (ValueNotEmpty(sVisc) && sMPce == "1")
+                    if (ValueNotEmpty(sText) && sMPce == "1")
                     {
-                        SS.E = String.Format("{0, -4}{1}", sMPce, sVisc);
+                        SS.E = String.Format("{0, -4}{1}", sMPce, sText);
                     }
                     else
                     {
@@ -1853,11 +1853,11 @@ namespace DBConverter
                         SS.G = t.G1.Substring(65, t.G1.Length - 65);
                     }
 
-                    sVisc = StringHelper.GetToken(t.H, 2);
+                    sText = StringHelper.GetToken(t.H, 2);
                     sMPce = StringHelper.GetToken(t.H, 3);
-                    if (ValueNotEmpty(sVisc) && sMPce == "1")
+                    if (ValueNotEmpty(sText) && sMPce == "1")
                     {
-                        SS.H = String.Format("{0, -4}{1}", sMPce, sVisc);
+                        SS.H = String.Format("{0, -4}{1}", sMPce, sText);
                     }
                     else
                     {
@@ -1865,12 +1865,12 @@ namespace DBConverter
                     }
 
 
-                    sVisc = StringHelper.GetToken(t.L, 2);
+                    sText = StringHelper.GetToken(t.L, 2);
                     sMPce = StringHelper.GetToken(t.L, 3);
                     // L takes the C value whenever one is present, whatever the DBS line held.
-                    if (ValueNotEmpty(sVisc))
+                    if (ValueNotEmpty(sText))
                     {
-                        SS.L = String.Format("{0, -4}{1}", "1", sVisc);
+                        SS.L = String.Format("{0, -4}{1}", "1", sText);
                     }
                     else
                     {
